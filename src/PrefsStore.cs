@@ -105,8 +105,8 @@ internal class PrefsStore: object
     
     internal static string GetString(string key, string defaultValue)
     {
-        string value = TextCodec.Decode(PlayerPrefs.GetString(MakeKey(key), defaultValue));
-        if ((((object)(value)) == null))
+        string value = TextCodec.Decode(PlayerPrefs.GetString(MakeKey(key), ""));
+        if (string.IsNullOrEmpty(value))
         {
             return defaultValue;
         }
