@@ -330,7 +330,7 @@ internal class Localization: object
             string language = LoadPref("LocalizationTools.localization_name");
             if (!string.IsNullOrEmpty(language))
             {
-                result = Resources.Load((path + ("-" + (language + suffix))));
+                result = Resources.Load((path + ("-" + (language + suffix))), type);
                 if ((result != null))
                 {
                     return result;
@@ -341,14 +341,14 @@ internal class Localization: object
                 }
                 string baseLanguage = language.Split(new char[] {
                                 '-'})[0].Trim();
-                result = Resources.Load((path + ("-" + (baseLanguage + suffix))));
+                result = Resources.Load((path + ("-" + (baseLanguage + suffix))), type);
                 if (!(result != null))
                 {
                     continue;
                 }
                 return result;
             }
-            result = Resources.Load((path + ("-" + (GetSystemLanguageCode() + suffix))));
+            result = Resources.Load((path + ("-" + (GetSystemLanguageCode() + suffix))), type);
             if ((result != null))
             {
                 return result;
@@ -564,7 +564,8 @@ internal class Localization: object
         for (int index = (Listeners.Count - 1); (index >= 0); index = (index - 1))
         {
             Action existing = Listeners[index];
-            if ((existing.Target == listener.Target))
+            if (((existing.Target == listener.Target) 
+                        && (existing.Method == listener.Method)))
             {
                 return existing;
             }

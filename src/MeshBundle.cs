@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
+using UnityEngine.Rendering;
 
 // Meshes in one block, little-endian: int32 mesh count; for each mesh its name (a BinaryReader string),
 // int32 vertex count and the vertices' float x, y, z, int32 index count and the int32 triangle indices.
@@ -25,6 +26,10 @@ internal class MeshBundle: object
                 for (int index = 0; (index < vertices.Length); index++)
                 {
                     vertices[index] = new Vector3(reader.ReadSingle(), reader.ReadSingle(), reader.ReadSingle());
+                }
+                if ((vertices.Length > 65535))
+                {
+                    mesh.indexFormat = IndexFormat.UInt32;
                 }
                 mesh.vertices = vertices;
                 int[] triangles = new int[reader.ReadInt32()];

@@ -80,7 +80,7 @@ internal class ResourceLoader: object
             if ((parts.Length >= 4))
             {
                 int mipCount = 0;
-                if (int.TryParse(parts[2], out mipCount))
+                if (int.TryParse(parts[3], out mipCount))
                 {
                     if ((mipCount > 1))
                     {
@@ -156,7 +156,7 @@ internal class ResourceLoader: object
             if ((parts.Length >= 4))
             {
                 int mipCount = 0;
-                if (int.TryParse(parts[2], out mipCount))
+                if (int.TryParse(parts[3], out mipCount))
                 {
                     if ((mipCount > 1))
                     {

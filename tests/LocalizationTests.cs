@@ -25,17 +25,20 @@ public class LocalizationTests
     {
         int calls = 0;
         Action listener = () => calls++;
+        Action other = () => calls += 10;
         Localization.AddListener(listener);
         Localization.AddListener(listener);
+        Localization.AddListener(other);
         Localization.SetLanguage("RU");
-        Assert.Equal(1, calls);
+        Assert.Equal(11, calls);
         Assert.Equal("RU", Localization.GetLanguage());
         Assert.Equal("RU", PrefsStore.GetString("LocalizationTools.localization_name"));
         Assert.Equal("Привет", Localization.GetText("greeting"));
 
         Localization.RemoveListener(listener);
         Localization.SetLanguage("FR");
-        Assert.Equal(1, calls);
+        Assert.Equal(21, calls);
+        Localization.RemoveListener(other);
         Assert.Equal("Bonjour", Localization.GetText("greeting"));
     }
 
@@ -72,6 +75,7 @@ public class LocalizationTests
     {
         Localization.SetLanguage("RU");
         Assert.Equal("баннер\n", ((TextAsset)Localization.Load("Banner")).text);
+        Assert.Null(Localization.LoadTyped<Texture2D>("Banner"));
         Localization.SetLanguage("FR");
         Assert.Equal("bannière\n", Localization.LoadTyped<TextAsset>("Banner").text);
         Localization.SetLanguage("DE");

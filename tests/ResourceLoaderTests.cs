@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Text;
 using UnityEngine;
 using Xunit;
@@ -35,6 +36,7 @@ public class ResourceLoaderTests
         Assert.Equal(new[] { 2, 1 }, new[] { raw.width, raw.height });
         Assert.Equal((TextureFormat)4, raw.format);
         Assert.Equal(new byte[] { 0, 1, 2, 3, 4, 5, 6, 7 }, raw.data);
+        Assert.Equal(1, ResourceLoader.LoadTexture("MipRaw", null).mipmapCount);
 
         foreach (string path in new[] { "Picture", "Plain" })
         {
@@ -51,6 +53,7 @@ public class ResourceLoaderTests
         Texture2D raw = ResourceLoader.LoadTexture("Raw", null, 16, 16, TextureFormat.ARGB32, false, false);
         Assert.Equal(new[] { 2, 1 }, new[] { raw.width, raw.height });
         Assert.Equal((TextureFormat)4, raw.format);
+        Assert.Equal(1, ResourceLoader.LoadTexture("MipRaw", null, 2, 1, TextureFormat.ARGB32, true, false).mipmapCount);
         Texture2D image = ResourceLoader.LoadTexture("Picture", null, 3, 2, TextureFormat.ARGB32, false, false);
         Assert.Equal(new byte[] { 255, 0, 0, 255 }, image.data[0..4]);
     }
@@ -65,6 +68,23 @@ public class ResourceLoaderTests
         Assert.Equal(4, meshes[1].vertices.Length);
         Assert.Equal(new[] { 0, 1, 2, 0, 2, 3 }, meshes[1].triangles);
         Assert.Null(ResourceLoader.LoadMeshes("Missing", null));
+
+        MemoryStream big = new MemoryStream();
+        using (BinaryWriter writer = new BinaryWriter(big))
+        {
+            writer.Write(1);
+            writer.Write("big");
+            writer.Write(65536);
+            writer.Write(new byte[65536 * 12]);
+            writer.Write(3);
+            foreach (int index in new[] { 0, 1, 65535 })
+            {
+                writer.Write(index);
+            }
+        }
+        Mesh mesh = MeshBundle.ReadMeshes(big.ToArray())[0];
+        Assert.Equal(65536, mesh.vertices.Length);
+        Assert.Equal(new[] { 0, 1, 65535 }, mesh.triangles);
     }
 
     [Fact]

@@ -48,12 +48,14 @@ namespace UnityEngine
         public Texture2D(int width, int height, TextureFormat format, bool mipChain, bool linear)
         {
             this.format = format;
+            mipmapCount = mipChain ? (int)System.Math.Log2(System.Math.Max(width, height)) + 1 : 1;
             Resize(width, height, new byte[width * height * 4]);
         }
 
         public int width { get; private set; }
         public int height { get; private set; }
         public TextureFormat format { get; }
+        public int mipmapCount { get; }
 
         // The texture's bytes: RGBA pixels, or the raw data given to LoadRawTextureData.
         public byte[] data { get; private set; }
@@ -101,7 +103,26 @@ namespace UnityEngine
 
     public class Mesh : Object
     {
-        public Vector3[] vertices { get; set; }
+        Vector3[] vertexArray;
+
+        public Rendering.IndexFormat indexFormat { get; set; }
+
+        // As in the engine, 16-bit indices allow at most 65535 vertices: more are refused and the mesh keeps its old ones.
+        public Vector3[] vertices
+        {
+            get { return vertexArray; }
+            set { if (indexFormat == Rendering.IndexFormat.UInt32 || value.Length <= 65535) vertexArray = value; }
+        }
+
         public int[] triangles { get; set; }
+    }
+}
+
+namespace UnityEngine.Rendering
+{
+    public enum IndexFormat
+    {
+        UInt16,
+        UInt32
     }
 }

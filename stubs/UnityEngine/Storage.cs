@@ -65,30 +65,35 @@ namespace UnityEngine
     {
         public static Object Load(string path)
         {
+            return Load(path, typeof(Object));
+        }
+
+        // The first file of that name whose asset is of the type asked for.
+        public static Object Load(string path, Type type)
+        {
             string full = Path.Combine(AppContext.BaseDirectory, "Resources", path);
             string folder = Path.GetDirectoryName(full);
             if (!Directory.Exists(folder))
             {
                 return null;
             }
-            string file = Directory.GetFiles(folder, Path.GetFileName(full) + ".*").FirstOrDefault();
-            if (file == null)
+            foreach (string file in Directory.GetFiles(folder, Path.GetFileName(full) + ".*"))
             {
-                return null;
+                string extension = Path.GetExtension(file).ToLowerInvariant();
+                if (extension == ".png" || extension == ".jpg")
+                {
+                    Texture2D texture = new Texture2D(1, 1);
+                    if (type.IsAssignableFrom(typeof(Texture2D)) && ImageConversion.LoadImage(texture, File.ReadAllBytes(file)))
+                    {
+                        return texture;
+                    }
+                }
+                else if (type.IsAssignableFrom(typeof(TextAsset)))
+                {
+                    return new TextAsset(File.ReadAllText(file, Encoding.UTF8));
+                }
             }
-            string extension = Path.GetExtension(file).ToLowerInvariant();
-            if (extension == ".png" || extension == ".jpg")
-            {
-                Texture2D texture = new Texture2D(1, 1);
-                return ImageConversion.LoadImage(texture, File.ReadAllBytes(file)) ? texture : null;
-            }
-            return new TextAsset(File.ReadAllText(file, Encoding.UTF8));
-        }
-
-        public static Object Load(string path, Type type)
-        {
-            Object result = Load(path);
-            return type.IsInstanceOfType(result) ? result : null;
+            return null;
         }
     }
 
