@@ -11,7 +11,7 @@ internal class EmbeddedResources: object
     // The text of the manifest resource named name, or whose name ends in "." + name; null when there is none.
     internal static string GetResourceStreamString(Assembly assembly, string name)
     {
-        if ((((object)(assembly)) == null))
+        if ((assembly == null))
         {
             assembly = Assembly.GetExecutingAssembly();
         }

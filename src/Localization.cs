@@ -176,7 +176,7 @@ internal class Localization: object
                 break;
             default:
                 code = CultureInfo.CurrentCulture.Name;
-                if (((object)(code)) != null)
+                if (code != null)
                 {
                     code = code.Split(new char[] {
                                 '-'})[0];
@@ -207,12 +207,12 @@ internal class Localization: object
         {
             return null;
         }
-        if ((((object)(CurrentStrings)) != null) 
+        if ((CurrentStrings != null) 
                     && CurrentStrings.ContainsKey(id))
         {
             return CurrentStrings[id];
         }
-        if ((((object)(DefaultStrings)) != null) 
+        if ((DefaultStrings != null) 
                     && DefaultStrings.ContainsKey(id))
         {
             return DefaultStrings[id];
@@ -243,7 +243,7 @@ internal class Localization: object
     
     internal static void AddListener(Action listener)
     {
-        if ((((object)(FindListener(listener))) == null))
+        if ((FindListener(listener) == null))
         {
             Listeners.Add(listener);
         }
@@ -252,7 +252,7 @@ internal class Localization: object
     internal static void RemoveListener(Action listener)
     {
         Action existing = FindListener(listener);
-        if ((((object)(existing)) != null))
+        if ((existing != null))
         {
             Listeners.Remove(existing);
         }
@@ -260,7 +260,7 @@ internal class Localization: object
     
     internal static bool ParseTable(string text)
     {
-        if ((((object)(CurrentStrings)) == null))
+        if ((CurrentStrings == null))
         {
             CurrentStrings = new Dictionary<int, string>();
         }
@@ -268,7 +268,7 @@ internal class Localization: object
         {
             CurrentStrings.Clear();
         }
-        if ((((object)(text)) != null))
+        if ((text != null))
         {
             string[] lines = text.Split(new char[] {
                         '\r',
@@ -369,7 +369,7 @@ internal class Localization: object
     
     internal static void ReloadLanguage()
     {
-        if ((((object)(CurrentStrings)) == null))
+        if ((CurrentStrings == null))
         {
             CurrentStrings = new Dictionary<int, string>();
         }
@@ -432,7 +432,7 @@ internal class Localization: object
         string text = null;
         if (useEmbeddedResources)
         {
-            if ((((object)(text)) == null))
+            if ((text == null))
             {
                 text = ReadEmbeddedResource(name);
             }
@@ -441,7 +441,7 @@ internal class Localization: object
         {
             try
             {
-                if ((((object)(text)) == null))
+                if ((text == null))
                 {
                     text = ReadTextAsset(name);
                 }
@@ -450,7 +450,7 @@ internal class Localization: object
             {
             }
         }
-        if ((((object)(text)) == null))
+        if ((text == null))
         {
             return false;
         }
@@ -464,7 +464,7 @@ internal class Localization: object
     internal static string ReadEmbeddedResource(string name)
     {
         string text = EmbeddedResources.GetResourceStreamString(null, name);
-        if ((((object)(text)) == null))
+        if ((text == null))
         {
             text = EmbeddedResources.GetResourceStreamString(null, (name + ".txt"));
         }

@@ -14,7 +14,7 @@ internal class ResourceText: object
     
     internal static bool IsEncoded(string text)
     {
-        return ((((object)(text)) != null) 
+        return ((text != null) 
                     && text.StartsWith(Prefix, StringComparison.Ordinal));
     }
     

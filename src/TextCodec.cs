@@ -47,7 +47,7 @@ internal class TextCodec: object
 
     internal static string Encode(string text)
     {
-        if ((((object)(text)) == null) 
+        if ((text == null) 
                     || (text.Length == 0))
         {
             return null;

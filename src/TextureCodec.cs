@@ -19,7 +19,7 @@ internal static class TextureCodec
         try
         {
             bool loaded = ImageConversion.LoadImage(texture, data);
-            imageConversionAvailable = ((bool?)(true));
+            imageConversionAvailable = true;
             return loaded;
         }
         catch (System.Exception)
@@ -33,7 +33,7 @@ internal static class TextureCodec
         try
         {
             byte[] png = ImageConversion.EncodeToPNG(texture);
-            imageConversionAvailable = ((bool?)(true));
+            imageConversionAvailable = true;
             return png;
         }
         catch (System.Exception)
