@@ -197,8 +197,7 @@ internal class Localization: object
     
     internal static int GetKeyId(string key)
     {
-        return ((int)(HashKey(key)))
-;
+        return ((int)(HashKey(key)));
     }
     
     internal static string GetTextById(int id)

@@ -50,7 +50,7 @@ internal class ResourceLoader: object
     internal static Texture2D LoadTexture(string path, string key)
     {
         string text = null;
-        UnityEngine.TextAsset asset = (loadDirect ? Resources.Load(path) : Localization.Load(path)) as TextAsset;
+        TextAsset asset = (loadDirect ? Resources.Load(path) : Localization.Load(path)) as TextAsset;
         if ((asset != null))
         {
             text = asset.text;
@@ -68,7 +68,7 @@ internal class ResourceLoader: object
         byte[] data = ResourceText.DecodeBytes(text, key);
         int width = 0;
         int height = 0;
-        UnityEngine.TextureFormat format = TextureFormat.ARGB32;
+        TextureFormat format = TextureFormat.ARGB32;
         bool mipChain = false;
         bool linear = false;
         bool rawData = false;
@@ -131,7 +131,7 @@ internal class ResourceLoader: object
     internal static Texture2D LoadTexture(string path, string key, int width, int height, TextureFormat format, bool mipChain, bool linear)
     {
         string text = null;
-        UnityEngine.TextAsset asset = (loadDirect ? Resources.Load(path) : Localization.Load(path)) as TextAsset;
+        TextAsset asset = (loadDirect ? Resources.Load(path) : Localization.Load(path)) as TextAsset;
         if ((asset != null))
         {
             text = asset.text;
