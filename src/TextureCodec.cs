@@ -14,7 +14,7 @@ internal static class TextureCodec
     {
     }
     
-    private static bool LoadImageConversion(Texture2D texture, byte[] data)
+    private static bool LoadImage(Texture2D texture, byte[] data)
     {
         try
         {
