@@ -27,7 +27,7 @@ internal class MeshBundle: object
                 {
                     vertices[index] = new Vector3(reader.ReadSingle(), reader.ReadSingle(), reader.ReadSingle());
                 }
-                if ((vertices.Length > 65535))
+                if ((vertices.Length > ushort.MaxValue))
                 {
                     mesh.indexFormat = IndexFormat.UInt32;
                 }

@@ -111,7 +111,7 @@ namespace UnityEngine
         public Vector3[] vertices
         {
             get { return vertexArray; }
-            set { if (indexFormat == Rendering.IndexFormat.UInt32 || value.Length <= 65535) vertexArray = value; }
+            set { if (indexFormat == Rendering.IndexFormat.UInt32 || value.Length <= ushort.MaxValue) vertexArray = value; }
         }
 
         public int[] triangles { get; set; }
